@@ -25,9 +25,7 @@ public class EndingScript : MonoBehaviour
         // Cutscene position 3 is the switch point to the winner image, 4 is the last line.
         if (myTalk.cutscenePosition == 3) // switch to image with comment text (if any)
         {
-            // Compared with lowercase "unanimous", while DoEnding checks "Unanimous"; the case of
-            // WhoWon.winner decides which branch runs.
-            if (WhoWon.winner == "unanimous")
+            if (WhoWon.winner == "Unanimous")
             {
                 mySquad.SetActive(true);
             }

@@ -181,6 +181,7 @@ public class NPC : Character
 				if (num == startToBack)
 				{
 					BackToGreet();
+					break;
 				}
 				else if (num == 0)
 				{
@@ -206,6 +207,7 @@ public class NPC : Character
 				if (num == votesBack)
 				{
 					BackToGreet();
+					break;
 				}
 				else
 				{
