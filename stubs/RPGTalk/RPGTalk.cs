@@ -38,6 +38,7 @@ public class RPGTalk : MonoBehaviour
 
     List<string> lines;
     int nextLine;
+    int disabledChoice = -1;
     readonly List<GameObject> choices = new List<GameObject>();
 
     // Plays the lines between the two label lines of txtToParse.
@@ -55,6 +56,9 @@ public class RPGTalk : MonoBehaviour
         }
         lines = all.GetRange(first + 1, last - first - 1).Where(l => l != "").ToList();
         lineToStart = start;
+        // buttonDisabled, set just before, holds for this talk only.
+        disabledChoice = buttonDisabled;
+        buttonDisabled = -1;
         cutscenePosition = 0;
         nextLine = 0;
         PlayNext();
@@ -86,12 +90,11 @@ public class RPGTalk : MonoBehaviour
             int index = order[shown];
             var choice = new GameObject((shown + 1).ToString());
             choice.transform.SetParent(transform);
-            choice.AddComponent<Button>().interactable = index != buttonDisabled;
+            choice.AddComponent<Button>().interactable = index != disabledChoice;
             choice.AddComponent<Text>().text = Fill(texts[index]);
             choice.GetComponent<Button>().onClick.AddListener(() => Choose(id, index));
             choices.Add(choice);
         }
-        buttonDisabled = -1;
     }
 
     // Writes one line: "Name: text" is said by Name, any other line by the speaker.

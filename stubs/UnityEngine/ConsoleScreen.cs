@@ -42,11 +42,12 @@ namespace UnityEngine
             return c.gameObject.activeInHierarchy && (!(c is Button b) || b.interactable);
         }
 
-        internal static void Said(Text text)
+        // A text on a button that can't be clicked says so, unless the button has only now been shown.
+        internal static void Said(Text text, bool shownNow = false)
         {
             GameObject who = text.gameObject.name == "Text" && text.transform.parent != null ? text.transform.parent.gameObject : text.gameObject;
             Button button = who.GetComponent<Button>();
-            Print("[" + Label(who) + (button != null && !button.interactable ? ", can't click" : "") + "] " + text.text);
+            Print("[" + Label(who) + (button != null && !button.interactable && !shownNow ? ", can't click" : "") + "] " + text.text);
         }
 
         internal static void Shown(GameObject go, bool shown)
@@ -54,7 +55,7 @@ namespace UnityEngine
             Image image = go.GetComponent<Image>();
             Print((shown ? "[shown] " : "[hidden] ") + Label(go) + (shown && image?.sprite != null ? ": " + image.sprite.name : ""));
             if (!shown) return;
-            foreach (Text text in go.GetComponentsInChildren<Text>().Where(t => t.text != "")) Said(text);
+            foreach (Text text in go.GetComponentsInChildren<Text>().Where(t => t.text != "")) Said(text, true);
         }
 
         public static void ShowClickable()
