@@ -40,7 +40,7 @@ public static class Scenes
     static Button Button(string name, Transform parent, UnityAction onClick, string words = null)
     {
         Button button = Obj(name, parent).AddComponent<Button>();
-        button.onClick.AddListener(onClick);
+        if (onClick != null) button.onClick.AddListener(onClick);
         if (words != null) Words("Text", button.transform, words);
         return button;
     }
@@ -111,7 +111,7 @@ public static class Scenes
         MenuScript menu = menuObject.AddComponent<MenuScript>();
         foreach (var (name, action) in new (string, UnityAction)[] { ("New Game", menu.NewGame), ("Options", menu.ToggleOptions), ("Quit", menu.QuitGame), ("Torrolin", menu.TorrolinSite), ("Ellazo", menu.EllazoSite) })
         {
-            Button button = Button(name, menuObject.transform, () => { }, name);
+            Button button = Button(name, menuObject.transform, null, name);
             ButtonScript click = button.gameObject.AddComponent<ButtonScript>();
             click.clickSound = Clip("click", 0.2f);
             button.onClick.AddListener(click.DoClickSound);
@@ -175,7 +175,7 @@ public static class Scenes
         {
             Image card = Picture("Vote " + (i + 1), canvas, null, false);
             gm.voters[i] = card.gameObject.AddComponent<VoteProxy>();
-            Button reveal = Button("VoteCard", card.transform, () => { }, "click to reveal");
+            Button reveal = Button("VoteCard", card.transform, null, "click to reveal");
             Words("Reaction", reveal.transform, "");
         }
         gm.eliminateds = Enumerable.Range(1, 3).Select(i => Picture("Eliminated " + i, canvas, null, false).gameObject.AddComponent<EliminatedProxy>()).ToArray();
