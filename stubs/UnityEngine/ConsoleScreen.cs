@@ -33,6 +33,7 @@ namespace UnityEngine
             }
         }
 
+        // Shown, interactable, and not moved off screen (the code sends the eliminated to y = -100).
         static bool Clickable(Component c)
         {
             for (Transform t = c.transform; t != null; t = t.parent)

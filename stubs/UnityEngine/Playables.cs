@@ -34,7 +34,7 @@ namespace UnityEngine.Playables
         T behaviour;
 
         // The playable's behaviour is a copy of the template, as Unity clones it.
-        public static ScriptPlayable<T> Create(PlayableGraph graph, T template, int inputCount = 0)
+        public static ScriptPlayable<T> Create(PlayableGraph graph, T template)
         {
             return new ScriptPlayable<T> { behaviour = template == null ? new T() : (T)template.Copy() };
         }

@@ -8,7 +8,6 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name;
-        public int buildIndex;
     }
 
     public static class SceneManager
@@ -29,7 +28,7 @@ namespace UnityEngine.SceneManagement
 
         public static Scene GetActiveScene()
         {
-            return new Scene { name = active >= 0 ? builders[active].Item1 : "", buildIndex = active };
+            return new Scene { name = active >= 0 ? builders[active].Item1 : "" };
         }
     }
 }
