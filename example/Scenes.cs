@@ -52,6 +52,15 @@ public static class Scenes
         return image;
     }
 
+    // A place the camera moves between: what stands under it can be clicked only while the camera
+    // is there.
+    static Transform Place(string name, Transform parent = null)
+    {
+        GameObject place = Obj(name, parent);
+        place.tag = "Place";
+        return place.transform;
+    }
+
     static AudioClip Clip(string name, float length = 1f)
     {
         return new AudioClip { name = name, length = length };
@@ -83,7 +92,8 @@ public static class Scenes
         return camera;
     }
 
-    // The hidden options panel, the same in the Menu and the Day.
+    // The hidden options panel, the same in the Menu and the Day. Its FontChecker comes after
+    // OptionsScript, whose Awake takes the default font from the panel's text.
     static Toggle Options(Transform parent)
     {
         GameObject panel = Obj("OptionsMenu", parent, false);
@@ -95,6 +105,7 @@ public static class Scenes
         options.myToggle.onValueChanged.AddListener(on => options.ToggleFont());
         Words("Label", options.myToggle.transform, "Dyslexia-friendly font");
         options.dysFont = dyslexicFont;
+        panel.AddComponent<FontChecker>();
         return options.myToggle;
     }
 
@@ -143,12 +154,14 @@ public static class Scenes
 
     static void BuildDay()
     {
-        Camera(true);
+        // The Day opens in the courtyard.
+        Camera(true).GetComponent<Camera>().place = "Courtyard";
         GameManager gm = Obj("GameManager").AddComponent<GameManager>();
         Transform canvas = Obj("Canvas").transform;
 
         gm.dayCard = Obj("DayCard", canvas, false);
         gm.dayCard.AddComponent<Animator>();
+        gm.dayCard.AddComponent<FontChecker>();
         Words("Number", gm.dayCard.transform, "");
         Obj("MasterFade", canvas).AddComponent<Animator>();
 
@@ -170,31 +183,37 @@ public static class Scenes
 
         gm.playerCard = Button("PlayerCard", canvas, gm.RevealPlayerVote, "click to reveal").gameObject;
         gm.playerCard.SetActive(false);
+        gm.playerCard.AddComponent<FontChecker>();
         gm.voters = new VoteProxy[4];
         for (int i = 0; i < 4; i++)
         {
             Image card = Picture("Vote " + (i + 1), canvas, null, false);
             gm.voters[i] = card.gameObject.AddComponent<VoteProxy>();
+            card.gameObject.AddComponent<FontChecker>();
             Button reveal = Button("VoteCard", card.transform, null, "click to reveal");
             Words("Reaction", reveal.transform, "");
         }
         gm.eliminateds = Enumerable.Range(1, 3).Select(i => Picture("Eliminated " + i, canvas, null, false).gameObject.AddComponent<EliminatedProxy>()).ToArray();
+        Transform balcony = Place("Balcony", canvas);
         gm.councils = new CouncilProxy[3];
         for (int i = 0; i < 3; i++)
         {
-            Image card = Picture("Council " + (i + 1), canvas);
+            Image card = Picture("Council " + (i + 1), balcony);
             CouncilProxy council = gm.councils[i] = card.gameObject.AddComponent<CouncilProxy>();
             card.gameObject.AddComponent<Button>().onClick.AddListener(council.Talk);
-            Button("VoteCard", card.transform, council.RevealVote, "click to reveal").gameObject.SetActive(false);
+            GameObject vote = Button("VoteCard", card.transform, council.RevealVote, "click to reveal").gameObject;
+            vote.SetActive(false);
+            vote.AddComponent<FontChecker>();
         }
-        ElderProxy portrait = Picture("Elder Portrait", canvas, "elder").gameObject.AddComponent<ElderProxy>();
+        ElderProxy portrait = Picture("Elder Portrait", balcony, "elder").gameObject.AddComponent<ElderProxy>();
         portrait.gameObject.AddComponent<Button>().onClick.AddListener(portrait.Talk);
         gm.rival = Picture("Rival", canvas, null, false);
         gm.finalist = Picture("Finalist", canvas);
         gm.affinityReactionObj = new[] { "Reaction Up", "Reaction Even", "Reaction Down" }.Select(n => Obj(n, canvas)).ToArray();
         foreach (GameObject reaction in gm.affinityReactionObj) reaction.AddComponent<Animator>();
 
-        gm.charHolder = Obj("Pretenders").transform;
+        Transform courtyard = Place("Courtyard");
+        gm.charHolder = Obj("Pretenders", courtyard).transform;
         TextAsset pretenderTalk = TalkFile("Pretender.txt");
         foreach (string name in pretenderNames)
         {
@@ -214,7 +233,7 @@ public static class Scenes
                 body.AddComponent<Button>().onClick.AddListener(npc.Greet);
             }
         }
-        gm.myElder = portrait.myElder = Obj("Elder").AddComponent<Elder>();
+        gm.myElder = portrait.myElder = Obj("Elder", courtyard).AddComponent<Elder>();
         gm.myElder.gm = gm;
         gm.myElder.myText = new[] { TalkFile("Elder.txt") };
         gm.myElder.gameObject.AddComponent<Button>().onClick.AddListener(gm.myElder.Greet);

@@ -174,6 +174,9 @@ public class DayTests
     public void JuryTalksChangeRegardAndTheEldersPortraitAsksForTheCase()
     {
         Play.ToFinal();
+        // Only what stands where the camera is can be clicked: the courtyard, then the balcony.
+        Assert.Contains("You can click: Adaro, Borrum, Elsinore, Thorn, Elder\n", Play.Screen.Split("=== Scene 2: Day ===").Last());
+        Assert.Contains("You can click: Council 1, Council 2, Council 3, Elder Portrait, 1, 2\n", Play.Do("look"));
         NPC adaro = Play.Npc("Adaro");
         int before = adaro.affinities[0];
         string jury = Play.Do("click Council 1", "next");

@@ -50,6 +50,11 @@ public class MenuTests
 
         Play.Do("click Dyslexic Font", "click New Game");
         Assert.Equal("OpenDyslexic", Play.Get<Text>("IntroText").font.name);
+
+        // The day card is shown after the Day starts, and a choice is made by the talk.
+        Play.Do("click Skip", "next", "next", "click Elder", "next");
+        Assert.Equal("OpenDyslexic", Play.Get<Text>("Number").font.name);
+        Assert.Equal("OpenDyslexic", Play.Get<Text>("1").font.name);
     }
 
     [Fact]

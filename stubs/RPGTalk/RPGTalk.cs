@@ -91,7 +91,10 @@ public class RPGTalk : MonoBehaviour
             var choice = new GameObject((shown + 1).ToString());
             choice.transform.SetParent(transform);
             choice.AddComponent<Button>().interactable = index != disabledChoice;
-            choice.AddComponent<Text>().text = Fill(texts[index]);
+            // A choice is styled like the talk's text box, in its font.
+            Text words = choice.AddComponent<Text>();
+            words.font = textUIObj.GetComponent<Text>().font;
+            words.text = Fill(texts[index]);
             choice.GetComponent<Button>().onClick.AddListener(() => Choose(id, index));
             choices.Add(choice);
         }

@@ -33,12 +33,13 @@ namespace UnityEngine
             }
         }
 
-        // Shown, interactable, and not moved off screen (the code sends the eliminated to y = -100).
+        // Shown, interactable, not moved off screen (the code sends the eliminated to y = -100), and
+        // not in a place (an object tagged "Place") other than the one the camera stands in.
         static bool Clickable(Component c)
         {
             for (Transform t = c.transform; t != null; t = t.parent)
             {
-                if (t.position.y <= -100) return false;
+                if (t.position.y <= -100 || (t.gameObject.tag == "Place" && t.name != Camera.main?.place)) return false;
             }
             return c.gameObject.activeInHierarchy && (!(c is Button b) || b.interactable);
         }

@@ -1,5 +1,7 @@
 // Stand-in for the Unity engine (not Unity): assets are named placeholders; animations and sounds
 // are lines on the console screen.
+using System.Text.RegularExpressions;
+
 namespace UnityEngine
 {
     public class Font : Object
@@ -38,6 +40,8 @@ namespace UnityEngine
         public void Play(string stateName)
         {
             ConsoleScreen.Print("[" + ConsoleScreen.Label(gameObject) + "] plays " + stateName);
+            Match move = Regex.Match(stateName, "To([A-Z]\\w*)$");
+            if (move.Success && GetComponent<Camera>() is Camera camera && camera == Camera.main) camera.place = move.Groups[1].Value;
         }
     }
 

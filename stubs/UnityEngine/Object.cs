@@ -201,6 +201,10 @@ namespace UnityEngine
 
     public class Camera : MonoBehaviour
     {
+        // The place the camera stands in: where the scene opens it, then where its last animation
+        // ends ("courtyardToCouncil" ends in "Council").
+        public string place;
+
         public static Camera main
         {
             get { return FindObjectsOfType<Camera>().FirstOrDefault(c => c.gameObject.tag == "MainCamera"); }
