@@ -41,7 +41,7 @@ namespace UnityEngine
         {
             ConsoleScreen.Print("[" + ConsoleScreen.Label(gameObject) + "] plays " + stateName);
             Match move = Regex.Match(stateName, "To([A-Z]\\w*)$");
-            if (move.Success && GetComponent<Camera>() is Camera camera && camera == Camera.main) camera.place = move.Groups[1].Value;
+            if (move.Success && GetComponent<Camera>() is Camera camera) camera.place = move.Groups[1].Value;
         }
     }
 
