@@ -247,7 +247,9 @@ public class NPC : Character
 						{
 							myTalk.variables[0].variableValue = AlreadyVotingLine();
 							VoteOption placebo = new VoteOption(this, gm.pretenders[0], pick);
+							VoteOption secretPlan = myPlan;
 							placebo.Consider(); //This vote does nothing, it doesn't matter if Rowan is convinced here.
+							myPlan = secretPlan;
 							Debug.Log(myName + ", secretly planning to vote for Rowan, pretends to have already been planning to vote for " + pick.myName + ".");
 						}
 						else
