@@ -25,7 +25,7 @@ public class Adaro : NPC
     {
         // Greetings always read the fixed slot 0, unlike GetOpinion, which indexes by the target's
         // myID.
-        int friendship = affinities[0]; // All NPCs have Thorn at affinities[0]
+        int friendship = affinities[0]; // All NPCs have Rowan at affinities[0]
 
         // Each test uses strict less-than, and the first one that passes picks the band, so a
         // value equal to a threshold moves on to the next test. For example, friendship equal to
@@ -223,12 +223,12 @@ public class Adaro : NPC
     {
         // Unity's integer Random.Range excludes its upper bound, so the value runs from 1 to 5.
         // Each line has a one-in-five chance, and a 5 reaches the final else.
-        int localVar = Random.Range(1,6);
+        int rand = Random.Range(1,6);
 
-        if (localVar == 1) return "How disappointing.";
-        else if (localVar == 2) return "A mistake.";
-        else if (localVar == 3) return "Tsk, tsk.";
-        else if (localVar == 4) return "Pathetic.";
+        if (rand == 1) return "How disappointing.";
+        else if (rand == 2) return "A mistake.";
+        else if (rand == 3) return "Tsk, tsk.";
+        else if (rand == 4) return "Pathetic.";
         else return "A fool's gambit.";
     }
 

@@ -27,7 +27,7 @@ public class Borrum : NPC
     {
         // Greeting text always depends on the affinity in slot 0, never on the target of a later
         // question.
-        int friendship = affinities[0]; // All NPCs have Thorn at affinities[0]
+        int friendship = affinities[0]; // All NPCs have Rowan at affinities[0]
 
         // The first strict less-than test that passes chooses the band. A value exactly at a
         // threshold therefore belongs to the band above it: friendship equal to hated skips this
@@ -226,12 +226,12 @@ public class Borrum : NPC
     {
         // The integer overload of Random.Range never returns 6, so the value is 1 to 5 with each
         // line equally likely. A roll of 5 falls to the last else.
-        int localVar = Random.Range(1,6);
+        int rand = Random.Range(1,6);
 
-        if (localVar == 1) return "Dammit.";
-        else if (localVar == 2) return "Shame.";
-        else if (localVar == 3) return "Ach, come on.";
-        else if (localVar == 4) return "Damn.";
+        if (rand == 1) return "Dammit.";
+        else if (rand == 2) return "Shame.";
+        else if (rand == 3) return "Ach, come on.";
+        else if (rand == 4) return "Damn.";
         else return "Well, that's unfortunate.";
     }
 

@@ -54,9 +54,9 @@ public class Elder : NPC {
 				myTalk.NewTalk ("readied-start", "readied-end");
 				// Assigned after NewTalk but still in place before that talk can finish, so
 				// PrepareToVote runs at its end.
-				UnityEngine.Events.UnityEvent gmandpretval = new UnityEngine.Events.UnityEvent (); // register callback to get mouse back
-				gmandpretval.AddListener (gm.PrepareToVote);
-				myTalk.callback = gmandpretval;
+				UnityEngine.Events.UnityEvent toVote = new UnityEngine.Events.UnityEvent (); // register callback to get mouse back
+				toVote.AddListener (gm.PrepareToVote);
+				myTalk.callback = toVote;
 			} else if (num == 1) { // back
 				BackToGreet ();
 			}

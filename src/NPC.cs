@@ -308,20 +308,20 @@ public class NPC : Character
 				}
 				break;
 			case "affinity":
-				string toPlayPod = gm.roundNum + "x" + convoKey;
+				string answerToPlay = gm.roundNum + "x" + convoKey;
 				if (num == 0)
 				{
 					this.affinities[0] += gm.affinityConvo;
-					myTalk.NewTalk("aff-" + toPlayPod + "a-start", "aff-" + toPlayPod + "a-end");
+					myTalk.NewTalk("aff-" + answerToPlay + "a-start", "aff-" + answerToPlay + "a-end");
 				}
 				else if (num == 1)
 				{
-					myTalk.NewTalk("aff-" + toPlayPod + "b-start", "aff-" + toPlayPod + "b-end");
+					myTalk.NewTalk("aff-" + answerToPlay + "b-start", "aff-" + answerToPlay + "b-end");
 				}
 				else if (num == 2)
 				{
 					this.affinities[0] -= gm.affinityConvo;
-					myTalk.NewTalk("aff-" + toPlayPod + "c-start", "aff-" + toPlayPod + "c-end");
+					myTalk.NewTalk("aff-" + answerToPlay + "c-start", "aff-" + answerToPlay + "c-end");
 				}
 
 				if (gm.doAffinityReactions)
@@ -352,37 +352,37 @@ public class NPC : Character
 				// Pairs are checked in a fixed order, and the first whose first character likes
 				// the second above neutral wins. E.g. Thorn at 7 toward Elsinore gives crush-1
 				// whatever the others feel; if none exceeds neutral, crush-6 plays.
-				NPC t = gm.FindByName("Thorn") as NPC;
-				NPC d = gm.FindByName("Elsinore") as NPC;
-				if (t.affinities[d.myID] > neutral)
+				NPC admirer = gm.FindByName("Thorn") as NPC;
+				NPC admired = gm.FindByName("Elsinore") as NPC;
+				if (admirer.affinities[admired.myID] > neutral)
 				{
 					myTalk.NewTalk("crush-1-start", "crush-1-end");
 					break;
 				}
-				t = gm.FindByName("Adaro") as NPC;
-				d = gm.FindByName("Elsinore") as NPC;
-				if (t.affinities[d.myID] > neutral)
+				admirer = gm.FindByName("Adaro") as NPC;
+				admired = gm.FindByName("Elsinore") as NPC;
+				if (admirer.affinities[admired.myID] > neutral)
 				{
 					myTalk.NewTalk("crush-2-start", "crush-2-end");
 					break;
 				}
-				t = gm.FindByName("Elsinore") as NPC;
-				d = gm.FindByName("Thorn") as NPC;
-				if (t.affinities[d.myID] > neutral)
+				admirer = gm.FindByName("Elsinore") as NPC;
+				admired = gm.FindByName("Thorn") as NPC;
+				if (admirer.affinities[admired.myID] > neutral)
 				{
 					myTalk.NewTalk("crush-3-start", "crush-3-end");
 					break;
 				}
-				t = gm.FindByName("Thorn") as NPC;
-				d = gm.FindByName("Adaro") as NPC;
-				if (t.affinities[d.myID] > neutral)
+				admirer = gm.FindByName("Thorn") as NPC;
+				admired = gm.FindByName("Adaro") as NPC;
+				if (admirer.affinities[admired.myID] > neutral)
 				{
 					myTalk.NewTalk("crush-4-start", "crush-4-end");
 					break;
 				}
-				t = gm.FindByName("Elsinore") as NPC;
-				d = gm.FindByName("Adaro") as NPC;
-				if (t.affinities[d.myID] > neutral)
+				admirer = gm.FindByName("Elsinore") as NPC;
+				admired = gm.FindByName("Adaro") as NPC;
+				if (admirer.affinities[admired.myID] > neutral)
 				{
 					myTalk.NewTalk("crush-5-start", "crush-5-end");
 					break;
