@@ -461,7 +461,7 @@ public class GameManager : MonoBehaviour
         {
             if (characterInLoop is NPC && !characterInLoop.eliminated)
             {
-                masterTalk.variables[(newIndex + 1)].variableValue = characterInLoop.myName;
+                masterTalk.variables[newIndex + 1].variableValue = characterInLoop.myName;
                 newIndex ++;
             }
         }

@@ -185,19 +185,16 @@ public class NPC : Character
 				}
 				else if (num == 0)
 				{
-					Character c = gm.FindByName(myTalk.variables[1].variableValue);
 					// Buttons 0 to 2 map to name slots 1 to 3, filled in pretender order by
 					// AskOpinion or BackToOpinion.
 					myTalk.variables[0].variableValue = GetOpinion(myTalk.variables[1].variableValue);
 				}
 				else if (num == 1)
 				{
-					Character c = gm.FindByName(myTalk.variables[2].variableValue);
 					myTalk.variables[0].variableValue = GetOpinion(myTalk.variables[2].variableValue);
 				}
 				else if (num == 2)
 				{
-					Character c = gm.FindByName(myTalk.variables[3].variableValue);
 					myTalk.variables[0].variableValue = GetOpinion(myTalk.variables[3].variableValue);
 				}
 				myTalk.NewTalk("opinion-start", "opinion-end");

@@ -10,8 +10,4 @@ public static class PersistentSettings
 	public static Font dyslexicFont;
 	public static Font defaultFont;
 	public static bool dyslexicFontEnabled = false;
-    static PersistentSettings()
-    {
-		
-	}
 }
