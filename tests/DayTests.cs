@@ -1,4 +1,4 @@
-// Jobs D1 to D16 (shared/JOBS.md), played in the Day scene as the example builds it.
+// The Day scene, played as the example builds it.
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Jobs M1 to M10 (shared/JOBS.md), played in the Menu scene as the example builds it.
+// The Menu scene, played as the example builds it.
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;

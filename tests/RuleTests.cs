@@ -1,4 +1,4 @@
-// The rules the jobs rest on (shared/JOBS.md), each through the game's own objects as the Day
+// The rules the game rests on, each through its own objects as the Day
 // scene joins them. Regard arrays are indexed by myID: Rowan, Adaro, Borrum, Elsinore, Thorn.
 using System.Linq;
 using UnityEngine;

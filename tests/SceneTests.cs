@@ -1,4 +1,4 @@
-// Jobs I1, E1 and T1 (shared/JOBS.md): the Intro and Ending scenes as the example builds them, and
+// The Intro and Ending scenes as the example builds them, and
 // the Timeline clip and track.
 using System.Linq;
 using UnityEngine;

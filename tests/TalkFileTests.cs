@@ -1,4 +1,4 @@
-// The talk files (shared/TALKS.md): every label the code starts, built as the code builds it, is in
+// The talk files: every label the code starts, built as the code builds it, is in
 // the file that is current when the code starts it.
 using System;
 using System.IO;
